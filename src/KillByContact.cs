@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class KillByContact : MonoBehaviour {
+	public ObjectsPool objectsPool;
+
+	/// <summary>
+	/// Pooled objects go back to the pool; anything the pool rejects is destroyed instead.
+	/// </summary>
+	void OnTriggerEnter2D (Collider2D other) {
+		GameObject gameObject = other.gameObject;
+		if(!objectsPool.Return(gameObject))
+		{
+			Destroy(gameObject);
+		}
+		
+	}
+}
