@@ -289,6 +289,7 @@ public class GameController : MonoBehaviour
         if (!isGameOver)
         {
             isGameOver = true;
+            lastTime = Time.time;
             if (isInBonusMode)
             {
                 isInBonusMode = false;
@@ -552,7 +553,7 @@ public class GameController : MonoBehaviour
 			giftPanelPosition = GiftPanelPosition.gamecomplete;
 			menus.giftPanel.Hide();
 			ShowFortuneWheel();
-		}else if (giftPanelPosition == GiftPanelPosition.menu )
+		}else if (giftPanelPosition == GiftPanelPosition.lobby )
 		{
 			menus.giftPanel.Hide();
             menus.lobby.Show();
@@ -641,7 +642,7 @@ public class GameController : MonoBehaviour
     }
     public void HideRole()
     {
-        if (giftPanelPosition == GiftPanelPosition.menu)
+        if (giftPanelPosition == GiftPanelPosition.lobby)
         {
             menus.role.Hide();
             menus.lobby.Show();

@@ -112,7 +112,7 @@ public class ShopController : MonoBehaviour {
 
         Debug.Log("ProductRequestSuccessful:*****step1");
         for (int i = 0; i < array.Count; i++) {
-            JToken value = array.GetItem(i);
+            JToken value = array[i];
             Debug.Log("ProductRequestSuccessful:*****step2");
             ShopController.GoogleProductIDSTemplate productInfoTemp = value.ToObject<ShopController.GoogleProductIDSTemplate>();
             Debug.Log("ProductRequestSuccessful:*****step3");
@@ -210,7 +210,7 @@ public class ShopController : MonoBehaviour {
 
         GoogleProductIDSTemplate[] productInfoResult = new GoogleProductIDSTemplate[array.Count];
         for (int i = 0; i < array.Count; i++) {
-            JToken value = array.GetItem(i);
+            JToken value = array[i];
             GoogleProductIDSTemplate productInfoTemp = value.ToObject<GoogleProductIDSTemplate>();
             productInfoResult[i] = productInfoTemp;
         }

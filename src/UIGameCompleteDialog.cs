@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening; 
-using Common;
+using static Common;
 
 
 public class UIGameCompleteDialog : MonoBehaviour

@@ -94,6 +94,7 @@ public class UITutorialController : MonoBehaviour {
         // completion calls.
         startGameButton.onClick.AddListener(() => { TutorialComplete_UI(); });
         groupController.Show();
+        TutorialDialogShow();
     }
 
 	public void NextButtonClick_UI()

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Effects
+{
+    public ParticleSystem killerSplash;
+    public ParticleSystem bonusMode;
+}
