@@ -640,7 +640,7 @@ public static class MainScene
         preview.character.AddComponent<Button>();
         preview.lockObj = Ui("CharacterLock", item.transform);
         preview.lockObj.AddComponent<Image>();
-        preview.lockObj.AddComponent<Button>();
+        preview.lockObj.AddComponent<Button>().interactable = false;
         preview.charName = Ui("CharacterName", item.transform).AddComponent<Text>();
         preview.textToComplete = Ui("CharacterPercent", item.transform).AddComponent<Text>();
         return item;

@@ -12,11 +12,6 @@ public class BackgroundMusicController : MonoBehaviour
         Instance = this;
     }
 
-    void Start()
-    {
-        StartBackgroundMusic();
-    }
-
     /// <summary>
     /// Starts the menu music unless some music is already playing.
     /// </summary>

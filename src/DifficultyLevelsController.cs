@@ -12,14 +12,6 @@ public class DifficultyLevelsController : MonoBehaviour
     public float maxEnemyChance = 0.4f;
     public float enemyChancePerSecond = 0.005f;
 
-    void Start()
-    {
-        if (gameController == null)
-        {
-            gameController = GameController.Get();
-        }
-    }
-
     public void OnGameStart()
     {
         blocksGenerator.currentBonusBlockAmountFactor = 1f;
@@ -28,7 +20,7 @@ public class DifficultyLevelsController : MonoBehaviour
 
     void Update()
     {
-        if (gameController == null || !gameController.IsGameStarted() || gameController.IsGameOver())
+        if (!gameController.IsGameStarted() || gameController.IsGameOver())
         {
             return;
         }

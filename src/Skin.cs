@@ -9,18 +9,6 @@ public class Skin : MonoBehaviour
 
     public void Reset()
     {
-        GameController gameController = GameController.Get();
-        if (gameController == null || sprites == null)
-        {
-            return;
-        }
-
-        int index = gameController.skinManager.levelSkin;
-        if (index < 0 || index >= sprites.Length)
-        {
-            return;
-        }
-
-        GetComponent<SpriteRenderer>().sprite = sprites[index];
+        GetComponent<SpriteRenderer>().sprite = sprites[GameController.Get().skinManager.levelSkin];
     }
 }

@@ -27,11 +27,6 @@ public class SkinManager : MonoBehaviour
 
     public void ChangeSkinTo(int id)
     {
-        if (id < 0 || id >= characters.Length)
-        {
-            return;
-        }
-
         PlayerPrefs.SetInt(skinKey, id);
         ApplySkin(id);
     }
@@ -47,11 +42,6 @@ public class SkinManager : MonoBehaviour
 
     private void ApplySkin(int id)
     {
-        if (id < 0 || id >= characters.Length)
-        {
-            return;
-        }
-
         player.leftSprite.sprite = characters[id].left;
         player.rightSprite.sprite = characters[id].right;
     }

@@ -34,12 +34,6 @@ public class SocialManager : MonoBehaviour
         {
             return;
         }
-        if (achievementIds == null || id < 0 || id >= achievementIds.Length)
-        {
-            Debug.LogWarning("Unknown achievement " + id);
-            return;
-        }
-
         string sdkId = achievementIds[id];
         if (progress >= 100)
         {
@@ -53,6 +47,6 @@ public class SocialManager : MonoBehaviour
 
     private bool IsSignedIn()
     {
-        return SkyNetController.Instance != null && SkyNetController.Instance.GoogleSignIn;
+        return SkyNetController.Instance.GoogleSignIn;
     }
 }
