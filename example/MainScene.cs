@@ -338,7 +338,7 @@ public static class MainScene
         selectCharacter.contentPrefab = CharacterItem();
         selectCharacter.baseLineLeftPrefab = BaseLine("BaseLineLeft");
         selectCharacter.baseLineRightPrefab = BaseLine("BaseLineRight");
-        MakeButton("CharactersClose", rolePanel.transform, "ui.close", selectCharacter.UI_CloseDialog, () => gc.SetAndroidBackParam(0));
+        MakeButton("CharactersClose", rolePanel.transform, "ui.close", gc.HideRole);
 
         // Shop.
         UIGroupController shopPanel = Panel("Shop", canvas, false);

@@ -7,10 +7,6 @@ public class BlockController : MonoBehaviour
     /// </summary>
     public void RestoreFromPool()
     {
-        SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-        if (spriteRenderer)
-        {
-            spriteRenderer.enabled = true;
-        }
+        GetComponent<SpriteRenderer>().enabled = true;
     }
 }

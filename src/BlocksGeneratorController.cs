@@ -19,7 +19,7 @@ public class BlocksGeneratorController : MonoBehaviour
     public float bonusBlockChance = 0.05f;
     public float giftBlockChance = 0.01f;
     public float currentBonusBlockAmountFactor = 1f;
-    public bool isGameStarted;
+    private bool isGameStarted;
 
     /// <summary>
     /// One object of the lowest row; rows scroll, so its current y is the row's y.
@@ -44,8 +44,9 @@ public class BlocksGeneratorController : MonoBehaviour
     {
         isGameStarted = true;
         ClearField();
-        // Slightly up, so the first MoveController frame does not read as a landing.
-        LayFirstRow(0.001f);
+        // The hero's own row is left out, so no block under it counts as a landing at once, and the
+        // next row sits slightly up, so the first MoveController frame does not read as one either.
+        LayFirstRow(ThisGameCommon.getNextPosition(HeroRow(0.001f)));
         FillField();
     }
 
@@ -53,7 +54,7 @@ public class BlocksGeneratorController : MonoBehaviour
     {
         if (lowestRowObject == null || !lowestRowObject.activeInHierarchy)
         {
-            LayFirstRow(0f);
+            LayFirstRow(HeroRow(0f));
         }
 
         float limit = player.position.y - rowsBelowPlayer * rowStep;
@@ -66,14 +67,18 @@ public class BlocksGeneratorController : MonoBehaviour
     }
 
     /// <summary>
-    /// The row the hero stands on, five-wide if the hero's x is a five-wide cell.
+    /// The leftmost cell of the row the hero stands on, five-wide if the hero's x is a five-wide cell.
     /// </summary>
-    private void LayFirstRow(float yOffset)
+    private Vector3 HeroRow(float yOffset)
     {
         Vector3 heroPos = player.position;
-        float leftX = ThisGameCommon.isRow5(heroPos) ? -2f : -1.5f;
+        return new Vector3(ThisGameCommon.isRow5(heroPos) ? -2f : -1.5f, heroPos.y - cellTop + yOffset, 0f);
+    }
+
+    private void LayFirstRow(Vector3 leftCell)
+    {
         rowsLaid = 0;
-        LayRow(new Vector3(leftX, heroPos.y - cellTop + yOffset, 0f), true);
+        LayRow(leftCell, true);
     }
 
     private void LayRow(Vector3 leftCell, bool plainOnly)

@@ -7,16 +7,6 @@ public class ComboEffectController : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        Animator animator = GetComponent<Animator>();
-        if (animator)
-        {
-            animator.Play("Show");
-        }
-
-        ParticleSystem particles = GetComponentInChildren<ParticleSystem>();
-        if (particles != null)
-        {
-            particles.Play();
-        }
+        GetComponent<Animator>().Play("Show");
     }
 }

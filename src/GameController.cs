@@ -651,7 +651,7 @@ public class GameController : MonoBehaviour
 		    menus.role.Hide();
             menus.gameComplete.Show();
         }
-        AndroidBack = 0;
+        AndroidBack = giftPanelPosition == GiftPanelPosition.lobby ? 0 : 8;
     }
     //others
     public void SetAndroidBackParam(int value)

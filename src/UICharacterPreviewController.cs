@@ -33,6 +33,7 @@ public class UICharacterPreviewController : MonoBehaviour
     {
         lockObj.SetActive(false);
         textToComplete.gameObject.SetActive(false);
+        charName.gameObject.SetActive(true);
         btn.interactable = true;
     }
 
