@@ -13,11 +13,6 @@ public class ComboController : MonoBehaviour
     private int combo;
     private float lastKillTime = float.NegativeInfinity;
 
-    void Update()
-    {
-        LapseIfExpired();
-    }
-
     public void Add(int amount)
     {
         combo += amount;
