@@ -10,9 +10,10 @@ using Xunit;
 /// </summary>
 public static class Scene
 {
-    public static GameController Load()
+    public static GameController Load(RuntimePlatform platform = RuntimePlatform.Android)
     {
         Host.Reset();
+        Application.platform = platform;
         SkyNetController.hasInit = false;
         MainScene.Register();
         AndroidActivity.CatalogJson = MainScene.StoreCatalog;

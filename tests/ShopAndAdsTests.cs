@@ -121,6 +121,21 @@ public class ShopAndAdsTests
     }
 
     [Fact]
+    public void OnIPhoneTheAdSdkRewardsTheVideoAndBackIsNotAndroids()
+    {
+        GameController game = Scene.Load(RuntimePlatform.IPhonePlayer);
+        Scene.Click("FreeTicket");
+        Host.Frame();
+        Assert.Equal(4, AroundRun.Tickets());
+        Assert.Empty(AndroidActivity.Calls);
+
+        Scene.Back();
+        Assert.True(Scene.Visible(game.menus.lobby));
+        Assert.DoesNotContain("Show Game Exit", Host.Log);
+        Scene.NoErrors();
+    }
+
+    [Fact]
     public void TicketsAreKeptAcrossSceneLoadsAndTwentyEarnedReportTheAchievement()
     {
         Scene.Load();
