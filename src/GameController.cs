@@ -546,7 +546,7 @@ public class GameController : MonoBehaviour
 	public void HideGiftPanel()
 	{
 		controllers.giftController.stars.Stop();
-		// gameover continues to the wheel, menu returns to the lobby, and anything else returns to
+		// gameover continues to the wheel, lobby returns to the lobby, and anything else returns to
 		// the game-complete screen.
 		if (giftPanelPosition == GiftPanelPosition.gameover )
 		{

@@ -14,16 +14,13 @@ namespace UnityEngine
         OSXEditor,
         WindowsEditor,
         IPhonePlayer,
-        Android,
-        LinuxPlayer
+        Android
     }
 
     public enum KeyCode
     {
         None,
-        Escape,
-        Space,
-        Return
+        Escape
     }
 
     public enum TextureFormat
@@ -37,24 +34,19 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float step)
         {
-            frameCount++;
             unscaledDeltaTime = step;
-            unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
-            frameCount = 0;
+            time = deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
         }
     }
@@ -208,13 +200,11 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps parameters and the triggers set; no animation clips play.
+    /// Keeps the triggers set; no animation clips play.
     /// </summary>
     public class Animator : Behaviour
     {
         public readonly List<string> triggers = new List<string>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public string state;
 
         public void SetTrigger(string name)
         {
@@ -223,18 +213,10 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value)
         {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
         }
 
         public void Play(string stateName)
         {
-            state = stateName;
         }
     }
 
