@@ -60,7 +60,7 @@ namespace DG.Tweening
                 {
                     tween.Kill();
                 }
-                if (!tween.killed && !tween.paused)
+                if (!tween.killed)
                 {
                     tween.Advance(tween.isIndependentUpdate ? unscaled : dt);
                 }
@@ -101,7 +101,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal bool nested;
         internal bool killed;
-        internal bool paused;
         private float elapsed;
         private bool started;
         private int completedLoops;
@@ -124,13 +123,12 @@ namespace DG.Tweening
 
         public bool IsPlaying()
         {
-            return !killed && !paused;
+            return !killed;
         }
 
-        /// <summary>Resumes a paused tween; a killed one stays dead.</summary>
+        /// <summary>Tweens play from the start and nothing pauses them; a killed one stays dead.</summary>
         public void Play()
         {
-            paused = false;
         }
 
         internal virtual bool TargetGone
