@@ -91,9 +91,13 @@ namespace UnityEngine
 
         static object CopyValue(object value, Dictionary<Object, Object> map)
         {
-            if (value == null || value is string || value is Delegate)
+            if (value == null || value is string)
             {
-                return value is Delegate ? null : value;
+                return value;
+            }
+            if (value is Delegate)
+            {
+                return null;
             }
             Object reference = value as Object;
             if (reference != null)

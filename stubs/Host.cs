@@ -493,16 +493,21 @@ namespace UnityEngine
             }
         }
 
-        static void SendToAll(GameObject go, string message, object value)
+        /// <summary>
+        /// Sends the message to every script of the object. False when none has such a method.
+        /// </summary>
+        internal static bool SendToAll(GameObject go, string message, object value)
         {
+            bool received = false;
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;
-                if (b != null && !b.destroyed)
+                if (b != null && !b.destroyed && Send(b, message, value))
                 {
-                    Send(b, message, value);
+                    received = true;
                 }
             }
+            return received;
         }
 
         /// <summary>

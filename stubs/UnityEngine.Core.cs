@@ -313,16 +313,7 @@ namespace UnityEngine
         /// </summary>
         public void SendMessage(string methodName, object value = null)
         {
-            bool received = false;
-            foreach (Component c in components.ToArray())
-            {
-                MonoBehaviour behaviour = c as MonoBehaviour;
-                if (behaviour != null && Host.Send(behaviour, methodName, value))
-                {
-                    received = true;
-                }
-            }
-            if (!received)
+            if (!Host.SendToAll(this, methodName, value))
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
