@@ -77,7 +77,7 @@ public class AdCountDownScript : MonoBehaviour
 
     public void OnAdButtonClick()
     {
-        Singleton<PlayerData>.Instance.SetAdTime("GameCompleteAdCountdown");
+        Singleton<PlayerData>.Instance.SetAdTime(adKey);
         // Persisted so Start in a later session resumes the countdown.
         Singleton<PlayerData>.Instance.isCountDowning = 1;
         SetCountdown();

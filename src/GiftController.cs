@@ -32,6 +32,9 @@ public class GiftController : MonoBehaviour {
 
 	private int giftnum;
 
+	private Tween lightRotate;
+	private Sequence openlight;
+
 	public GameController gameController;
 
     [HideInInspector]
@@ -41,11 +44,16 @@ public class GiftController : MonoBehaviour {
 	public void OnShow(GiftPanelPosition pos){
         // Stored first because SetButtonState reads it to choose between Continue and Get.
         this.giftPanelPosition = pos;
+		// The tweens of an earlier show are killed first, so they do not pile up.
+		if (openlight != null) {
+			lightRotate.Kill ();
+			openlight.Kill ();
+		}
 		// One full turn every 5 seconds, looped without end; FastBeyond360 makes -360 a real spin
 		// instead of no rotation.
-		light.GetComponent<RectTransform>().DOLocalRotate(new Vector3(0,0,-360),5, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
+		lightRotate = light.GetComponent<RectTransform>().DOLocalRotate(new Vector3(0,0,-360),5, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(-1);
 		
-		Sequence openlight = DOTween.Sequence ();
+		openlight = DOTween.Sequence ();
 		
 		openlight.Append (OpenLight.DOFade (0.6f, 0.5f));
 		

@@ -243,8 +243,8 @@ public class ScoreController : MonoBehaviour
 
         var scoreEntry = characterDescription.scoreEntry;
 
-        // The total must pass the cost strictly; an exact match does not count.
-        return score > scoreEntry.scoreCost;
+        // Reaching the cost counts, as in NormalizeScore.
+        return score >= scoreEntry.scoreCost;
     }
 
     public int GetPrevOpenedCharacterID()

@@ -8,6 +8,7 @@ public class ShakeTips : MonoBehaviour {
 
     bool isHide;
     public int blockid;
+    Sequence s0;
 
 	void Start () {
         play();
@@ -19,7 +20,7 @@ public class ShakeTips : MonoBehaviour {
             show();
             // Scales through 1.2, 0.8, 1.1, 0.9 and 1 over 1.0 s, then pauses 0.5 s. This loops
             // forever.
-            Sequence s0 = DOTween.Sequence();
+            s0 = DOTween.Sequence();
             s0.Append(transform.DOScale(1.2f, 0.25f));
             s0.Append(transform.DOScale(0.8f, 0.5f));
             s0.Append(transform.DOScale(1.1f, 0.1f));
@@ -53,13 +54,15 @@ public class ShakeTips : MonoBehaviour {
         return isHide;
     }
     /// <summary>
-    /// Only toggles visibility. The pulse is created once, in Start.
+    /// Toggles visibility, and starts the pulse if it was not started in Start.
     /// </summary>
     public void RefleshState()
     {       
         if (isAdPlayable() && PlayerData.Instance.isCountDowning == 0)
         {
             show();
+            if (s0 == null)
+                play();
         }
         else
         {

@@ -157,7 +157,8 @@ public class SkyNetController : MonoBehaviour
         else if (Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor)
         {
             // In the editor the reward is granted at once, with "test" as the message.
-            RewardSuccessEvent("test");
+            if (RewardSuccessEvent != null)
+                RewardSuccessEvent("test");
             Debug.Log("OSXEditor simulate ShowVideoAd");
         }
         else if (Application.platform == RuntimePlatform.Android)

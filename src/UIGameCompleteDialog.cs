@@ -126,7 +126,8 @@ public class UIGameCompleteDialog : MonoBehaviour
         //计算动态分数，从当前关的分数开始一点一点的增加直到到达当前关的最高分
         float _01 = Mathf.InverseLerp(startProgress, endProgress, cur0_100);
         int score2visualization = (int)Mathf.LerpUnclamped(0, score + 1, _01);
-        scoreFormater.Format("{score}", score2visualization.ToString());
+        if (isActive)
+            scoreFormater.Format("{score}", score2visualization.ToString());
 
         //参考原版，但是未完成，先用+ 1方式变通解决
         if (score2visualization >= score) {//如果马上就要满进度
@@ -246,12 +247,12 @@ public class UIGameCompleteDialog : MonoBehaviour
         if (lockBtnSeq != null && lockBtnSeq.IsPlaying())
             lockBtnSeq.Kill();
 
-        lockButton.gameObject.GetComponent<RectTransform>().localRotation = new Quaternion(0, 0, 0, 0);
+        lockButton.gameObject.GetComponent<RectTransform>().localRotation = Quaternion.identity;
     }
 
     private void StartPlayLockBtn()
     {
-        if (lockBtnSeq == null)
+        if (lockBtnSeq == null || !lockBtnSeq.IsPlaying())
         {
             RectTransform rect = lockGO.GetComponent<RectTransform>();
             if (rect != null)

@@ -108,6 +108,7 @@ public class UISelectCharacter : MonoBehaviour
                     if (lockBtn)
                     {
                         lockBtn.interactable = true;
+                        lockBtn.onClick.RemoveAllListeners();
                         lockBtn.onClick.AddListener(() => { this.gameController.controllers.gameCompleteController.OnLockButtonClick(true); });
                     }
                 }

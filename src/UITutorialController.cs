@@ -38,9 +38,12 @@ public class UITutorialController : MonoBehaviour {
 
     private bool isStartFromLobby;
 
+    private Button.ButtonClickedEvent startGameEvent;
+
     void Start()
     {
         groupController = GetComponent<UIGroupController>();
+        startGameEvent = startGameButton.onClick;
     }
 
     void Update()
@@ -75,6 +78,7 @@ public class UITutorialController : MonoBehaviour {
     public void StartTutorial(bool isStartFromLobby)
     {
         this.isStartFromLobby = isStartFromLobby;
+        startGameButton.onClick.RemoveListener(TutorialComplete_UI);
 
         if(isStartFromLobby)
         {
@@ -85,14 +89,15 @@ public class UITutorialController : MonoBehaviour {
         }
         else
         {
+            startGameButton.onClick = startGameEvent;
             // The flag is cleared only on the in-game path, so starting from the lobby leaves the
             // tutorial pending for the next game.
             PlayerPrefs.SetInt("game.tutorial.needShow", 0);
         }
 
-        // A listener is added on each call and never removed, so repeated starts stack extra
+        // The listener was taken off the previous event above, so repeated starts add no extra
         // completion calls.
-        startGameButton.onClick.AddListener(() => { TutorialComplete_UI(); });
+        startGameButton.onClick.AddListener(TutorialComplete_UI);
         groupController.Show();
         TutorialDialogShow();
     }
@@ -130,6 +135,7 @@ public class UITutorialController : MonoBehaviour {
     public void TutorialDialogShow()
     {
         nextButton.interactable = false;
+        nextButton.gameObject.SetActive(true);
         startGameButton.gameObject.SetActive(false);
         ind = 0;
         tutorialAnimator.SetTrigger(triggerArray[ind]);

@@ -236,6 +236,21 @@ public class GiftAndWheelTests
     }
 
     [Fact]
+    public void WithEveryCharacterOpenedGameCompleteShowsTheRunsScore()
+    {
+        GameController game = Scene.Load();
+        ScoreController scores = game.controllers.scoreController;
+        scores.totalScore = scores.scoreTable.Last().scoreCost;
+        AroundRun.EndRun();
+        Scene.Click("WheelClose");
+
+        Assert.True(scores.currentLevelScore > 0);
+        Assert.True(Scene.Shows("AllOpened"));
+        Assert.Contains("RunScore: " + scores.currentLevelScore, Host.ScreenText().Split('\n'));
+        Scene.NoErrors();
+    }
+
+    [Fact]
     public void ScoresOfOneAndThreeThousandReportTheirAchievements()
     {
         GameController game = Scene.Load();

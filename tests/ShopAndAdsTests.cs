@@ -103,6 +103,11 @@ public class ShopAndAdsTests
         Scene.Seconds(2f);
         Assert.Matches("AdCountdown: (09:5[0-9]|10:00)", Host.ScreenText());
         Assert.Equal("GameCompleteAd is locked", Host.Click("GameCompleteAd"));
+
+        // A countdown set to another key starts under that key.
+        GameController.Get().adCountdown.adKey = "LiveAdvertisementDateTime";
+        GameController.Get().adCountdown.OnAdButtonClick();
+        Assert.True(PlayerData.Instance.GetAdTime("LiveAdvertisementDateTime").Ticks > 0);
         Scene.NoErrors();
     }
 
