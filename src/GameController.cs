@@ -31,7 +31,7 @@ public class GameController : MonoBehaviour
 
     private bool isFirstUpdate = true;
     private bool isGameStarted;
-    private float isGameStartedTime;
+    private float gameStartedTime;
     private float lastTime;
     private bool isMaxSpeedReached;
     private bool gameAlreadyComplete;
@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour
         gameSessionLength = Time.time;
         isGameStarted = true;
         gameSpeed = startGameSpeed;
-        isGameStartedTime = Time.time;
+        gameStartedTime = Time.time;
         isInBonusMode = false;
 
         controllers.difficultyLevelsController.OnGameStart();
@@ -316,11 +316,11 @@ public class GameController : MonoBehaviour
 
         // Speed rises linearly over speedTime and then stays flat. For example, start 1.5, end
         // 2.5, speedTime 2, after 1 s the speed is 2.0.
-        float deltaTime = Time.time - isGameStartedTime;
+        float elapsed = Time.time - gameStartedTime;
         
-        deltaTime = deltaTime > speedTime ? speedTime : deltaTime;
+        elapsed = elapsed > speedTime ? speedTime : elapsed;
 
-        gameSpeed = startGameSpeed + (endGameSpeed-startGameSpeed) * deltaTime / speedTime;
+        gameSpeed = startGameSpeed + (endGameSpeed-startGameSpeed) * elapsed / speedTime;
 
         if (gameSpeed >= endGameSpeed && !isMaxSpeedReached)
         {
@@ -328,7 +328,7 @@ public class GameController : MonoBehaviour
         }
     }
     public float GameStartedTime() {
-        return isGameStartedTime;
+        return gameStartedTime;
     }
 	/// <summary>
 	/// Sound is muted during the ad. Its configured state is saved so it can be restored on both

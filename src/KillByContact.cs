@@ -7,10 +7,10 @@ public class KillByContact : MonoBehaviour {
 	/// Pooled objects go back to the pool; anything the pool rejects is destroyed instead.
 	/// </summary>
 	void OnTriggerEnter2D (Collider2D other) {
-		GameObject gameObject = other.gameObject;
-		if(!objectsPool.Return(gameObject))
+		GameObject otherObject = other.gameObject;
+		if(!objectsPool.Return(otherObject))
 		{
-			Destroy(gameObject);
+			Destroy(otherObject);
 		}
 		
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 public class MoveController : MonoBehaviour {
 
     const float speedFactor = 0.57575756f;
-    const float threeQuarter = 0.8684211f;
+    const float hopHeight = 0.8684211f;
 
     GameController gameController;
     GameObject player;
@@ -27,11 +27,11 @@ public class MoveController : MonoBehaviour {
         }
 
         // A dy of 0 moves nothing here and only measures the gaps.
-        float blockShiftDistanceComplete = this.UpdateObjectsGroup("Block", 0.0f, this.player.transform.position);
+        float blockGap = this.UpdateObjectsGroup("Block", 0.0f, this.player.transform.position);
 
-        float enemyShiftDistanceComplete = this.UpdateObjectsGroup("Enemy", 0.0f, this.player.transform.position);
+        float enemyGap = this.UpdateObjectsGroup("Enemy", 0.0f, this.player.transform.position);
 
-        float distance2nd = blockShiftDistanceComplete < enemyShiftDistanceComplete ? blockShiftDistanceComplete : enemyShiftDistanceComplete;
+        float nearestGap = blockGap < enemyGap ? blockGap : enemyGap;
     }
 	
 	void Update ()
@@ -62,14 +62,14 @@ public class MoveController : MonoBehaviour {
         // that is the object the hero is hopping towards.
         completed.Sort();
 
-        float distance2nd = completed[0];
+        float nearestGap = completed[0];
 
         // Combo effects scroll with the world but are not measured; the result is ignored.
         UpdateObjectsGroup("ComboEffect", dy, Vector3.zero);
 
         // Turns the gap into hop progress: a gap of 0.8684 gives 0, 0.4342 gives 0.5, and a gap
         // near 0 gives nearly 1.
-        playerController.UpdatePosition(1 - distance2nd / threeQuarter);
+        playerController.UpdatePosition(1 - nearestGap / hopHeight);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class MoveController : MonoBehaviour {
     /// </summary>
     float UpdateObjectsGroup(string groupName, float dy, Vector3 playerPos)
     {
-        float completedRatio = 150.0f;
+        float smallestGap = 150.0f;
 
         GameObject[] objs = GameObject.FindGameObjectsWithTag(groupName);
         for (int i = 0; i < objs.Length; ++i) {
@@ -87,12 +87,12 @@ public class MoveController : MonoBehaviour {
             objs[i].transform.position = pos;
 
             float diff = playerPos.y - (pos.y + 0.43421f);
-            if (diff > 0 && diff < completedRatio) {
-                completedRatio = diff;
+            if (diff > 0 && diff < smallestGap) {
+                smallestGap = diff;
             }
         }
 
-        return completedRatio;
+        return smallestGap;
     }
 
 }

@@ -19,13 +19,13 @@ public class RotateAnim : MonoBehaviour {
         {
             this.gameObject.GetComponent<Button>().interactable = true;
 
-            bool isFree = false;
+            bool isCountingDown = false;
             if (PlayerData.Instance.GetAdTime("GameCompleteAdCountdown").Ticks > 0)
             {
-                isFree = true;
+                isCountingDown = true;
             }
 
-            if (!isFree)
+            if (!isCountingDown)
             {
                 StartPlay();
             }
