@@ -132,8 +132,6 @@ public class GiftController : MonoBehaviour {
 	}
 
 	public void OnOpenGift(){
-		Color c = ClickBlock.GetComponent<Image> ().color;
-
 		// Blocks input while the opening plays; AfterOpenGiftPlay fades it out and hides it again.
 		ClickBlock.SetActive (true);
 

@@ -105,10 +105,7 @@ public class ShopController : MonoBehaviour {
 
         Debug.Log("OnInitialized: PASS-" + message);
 
-        string jsonString = message;
-
-
-        JArray array = JsonConvert.DeserializeObject<JArray>(jsonString);
+        JArray array = JsonConvert.DeserializeObject<JArray>(message);
 
         Debug.Log("ProductRequestSuccessful:*****step1");
         for (int i = 0; i < array.Count; i++) {
@@ -204,9 +201,7 @@ public class ShopController : MonoBehaviour {
     }
 
     bool TryParseProductInfo(string message, out GoogleProductIDSTemplate[] productInfo) {
-        string jsonString = message;
-        
-        JArray array = JsonConvert.DeserializeObject<JArray>(jsonString);
+        JArray array = JsonConvert.DeserializeObject<JArray>(message);
 
         GoogleProductIDSTemplate[] productInfoResult = new GoogleProductIDSTemplate[array.Count];
         for (int i = 0; i < array.Count; i++) {

@@ -60,11 +60,10 @@ public class UISelectCharacter : MonoBehaviour
 					CreateBaseLine(ref viewPortContent, ((i % 2) == tempLeftOrRight), i);
 				
                 //Prefab Instantiate Line
-                go = Instantiate(contentPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                go = Instantiate(contentPrefab, Vector3.zero, Quaternion.identity);
                 go.transform.SetParent(viewPortContent.transform);
 				
-                Vector3 pos;
-                pos = new Vector3();
+                Vector3 pos = new Vector3();
                 pos.x = startPos.x * ((i % 2) == 0 ? 1 : -1);
                 pos.y = startPos.y - i * posDy;
                 pos.z = 0;
@@ -140,13 +139,12 @@ public class UISelectCharacter : MonoBehaviour
         float angleR = 360.0f - angleL;
         float zAngle = isLeft ? angleL : angleR;
 
-        GameObject baseLine = Instantiate(isLeft ? baseLineLeftPrefab : baseLineRightPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject baseLine = Instantiate(isLeft ? baseLineLeftPrefab : baseLineRightPrefab, Vector3.zero, Quaternion.identity);
 
         baseLine.SetActive(true);
         baseLine.transform.SetParent(baseLineGroup.transform);
 
-        Vector3 pos;
-        pos = new Vector3();
+        Vector3 pos = new Vector3();
         pos.y = baselineStartPos.y - ind * basePosDy;
         baseLine.transform.localPosition = pos;
         baseLine.transform.localScale = Vector3.one;

@@ -91,13 +91,13 @@ namespace UnityEngine
             return (T)Cloner.Clone(original);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             Object clone = Cloner.Clone(original);
             Transform t = clone is GameObject ? ((GameObject)clone).transform : ((Component)clone).transform;
             t.position = position;
             t.rotation = rotation;
-            return clone;
+            return (T)clone;
         }
 
         public static void DontDestroyOnLoad(Object target)
